@@ -8,12 +8,14 @@ namespace GUI
         public void BowModeClick()
         {
             Game.GameData.Instance.GrenadeMode = false;
+            Game.GameData.Instance.MultiplayerMode = false;
             SceneManager.LoadScene("BowMode");
         }
 
         public void GrenadesModeClick()
         {
             Game.GameData.Instance.GrenadeMode = true;
+            Game.GameData.Instance.MultiplayerMode = false;
             SceneManager.LoadScene("GrenadesMode");
         }
 
