@@ -38,7 +38,7 @@ namespace UnityEngine
             return root;
         }
 
-        /// <summary>Destroys every object and forgets scenes, time and pending work.</summary>
+        /// <summary>Destroys every object and forgets scenes, time, pending work and unsaved preferences.</summary>
         public static void Reset()
         {
             foreach (var g in objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(g);
@@ -48,6 +48,7 @@ namespace UnityEngine
             invokes.Clear();
             scenes.Clear();
             Physics2D.ignored.Clear();
+            PlayerPrefs.Reload();
             activeScene = pendingScene = -1;
             now = fixedTime = 0;
             Time.timeScale = 1f;

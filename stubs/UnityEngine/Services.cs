@@ -118,6 +118,9 @@ namespace UnityEngine
             return values;
         }
 
+        /// <summary>Reads the file again at the next access, as a new start of the game does.</summary>
+        internal static void Reload() { loadedPath = null; }
+
         public static bool HasKey(string key) { return Values().ContainsKey(key); }
         public static string GetString(string key, string defaultValue = "") { return Values().TryGetValue(key, out var v) ? v : defaultValue; }
         public static void SetString(string key, string value) { Values()[key] = value; }
