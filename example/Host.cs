@@ -66,7 +66,7 @@ public static class Host
                 if (!Hit(words.Skip(1).ToArray())) return true;
                 break;
             default:
-                return Say("commands: wait S, press LABEL, touch, drag X Y, release, hit TARGET [X Y], hit A B [SPEED], show, quit");
+                return Say("unknown command \"" + words[0] + "\"; commands: wait S, press LABEL, touch, drag X Y, release, hit TARGET [X Y], hit A B [SPEED], show, quit");
         }
         Engine.Frame();
         return true;

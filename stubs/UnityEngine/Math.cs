@@ -59,7 +59,6 @@ namespace UnityEngine
         internal Quaternion(float z) { this.z = z; }
 
         public static Quaternion identity { get { return new Quaternion(0); } }
-        public Vector3 eulerAngles { get { return new Vector3(0, 0, ((z % 360) + 360) % 360); } }
 
         public static Quaternion FromToRotation(Vector3 from, Vector3 to)
         {

@@ -14,7 +14,6 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float deltaTime { get { return Engine.frameTime * timeScale; } }
         public static float fixedDeltaTime { get { return Engine.frameTime; } }
-        public static float time { get { return (float)Engine.now; } }
     }
 
     public static class Debug
@@ -29,7 +28,7 @@ namespace UnityEngine
         public static int height { get { return 720; } }
     }
 
-    public enum SystemLanguage { English, Russian, Unknown }
+    public enum SystemLanguage { English, Russian }
 
     public static class Application
     {
