@@ -146,6 +146,15 @@ public class MenuTests : Play
     }
 
     [Fact]
+    public void WordsAreRussianOnARussianDeviceElseEnglishAndUnknownKeysStay()
+    {
+        Assert.Equal("Fail", LocalizationManager.instance.GetWord("Fail"));
+        System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo("ru-RU");
+        Assert.Equal("Победа", LocalizationManager.instance.GetWord("Win"));
+        Assert.Equal("Music", LocalizationManager.instance.GetWord("Music"));
+    }
+
+    [Fact]
     public void LevelButtonPlaysTheClickAndLoadsTheSceneOfItsIndex()
     {
         var button = new GameObject("Level").AddComponent<lvlButton>();

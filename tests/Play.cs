@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Game;
@@ -17,6 +18,7 @@ public abstract class Play : IDisposable
     {
         PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "archery-tests", Guid.NewGuid() + ".json");
         Console.SetOut(log);
+        CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;
         Host.Start(1);
     }
 
