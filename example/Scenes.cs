@@ -63,6 +63,12 @@ public static class Scenes
         Button("Settings", canvas, 0, 0, () => settings.GetComponent<UIPanel>().Show());
         Button("Style", canvas, 0, -60, () => style.GetComponent<UIPanel>().Show());
         Button("No ads", canvas, 0, -120, () => InAppManager.Instance.NoAdsPurchase());
+        foreach (int index in new[] { 2, 3 })
+        {
+            var level = Button("Level " + index, canvas, index * 100 - 250, -200, null).gameObject.AddComponent<lvlButton>();
+            level.sceneIndex = index;
+            level.GetComponent<Button>().onClick.AddListener(level.LoadLevel);
+        }
         Text("Title", canvas, 0, 250, "Archery").gameObject.AddComponent<TextColor>();
         var arrow = Obj("MenuArrow", null, -12, 4, typeof(Rigidbody2D), typeof(Collider2D));
         arrow.AddComponent<MenuArrow>().startWait = 1f;

@@ -157,10 +157,7 @@ public class MenuTests : Play
     [Fact]
     public void LevelButtonPlaysTheClickAndLoadsTheSceneOfItsIndex()
     {
-        var button = new GameObject("Level").AddComponent<lvlButton>();
-        button.sceneIndex = 3;
-        button.LoadLevel();
-        Do("wait 0.02");
+        Do("wait 0.1", "press Level 3");
         Assert.Contains("sound: click", Log());
         Assert.Equal("GrenadesMode", Scene);
     }
