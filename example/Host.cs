@@ -129,7 +129,10 @@ public static class Host
     static void Show()
     {
         Console.WriteLine("scene " + SceneManager.GetActiveScene().name + ", time scale " + Time.timeScale);
-        foreach (var text in Visible<Text>()) Console.WriteLine("  " + text.name + ": " + text.text);
+        var background = UnityEngine.Object.FindObjectOfType<BackgroundManager>();
+        if (background) Console.WriteLine("  background: " + string.Join(" | ", background.backgrounds.Where(b => b.activeInHierarchy).Select(b => b.name)));
+        foreach (var text in Visible<Text>()) Console.WriteLine("  " + text.name + ": " + text.text + " (" + Name(text.color) + ")");
+        foreach (var image in Visible<Image>()) Console.WriteLine("  " + image.name + " fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
         Console.WriteLine("  buttons: " + string.Join(" | ", Visible<Button>().Select(b => b.name)));
         var figures = UnityEngine.Object.FindObjectsOfType<StickMan>();
         int enemy = 0;
@@ -138,7 +141,14 @@ public static class Host
             var name = f.CompareTag("Player") ? "player" : "enemy" + ++enemy;
             Console.WriteLine("  " + name + " HP " + f.curHP + "/" + f.maxHP + (f.dead ? " dead" : ""));
         }
+        var heart = UnityEngine.Object.FindObjectOfType<Heart>();
+        if (heart) Console.WriteLine("  heart at " + (Vector2)heart.transform.position);
         foreach (var p in Projectiles()) Console.WriteLine("  " + p.name + " at " + (Vector2)p.transform.position + " flying " + p.velocity);
+    }
+
+    static string Name(Color color)
+    {
+        return color.Equals(Color.white) ? "white" : color.Equals(Color.black) ? "black" : color.ToString();
     }
 
     /// <summary>Active objects of a type; UI ones only while they lie on the screen.</summary>
