@@ -129,7 +129,7 @@ public static class Host
     static void Show()
     {
         Console.WriteLine("scene " + SceneManager.GetActiveScene().name + ", time scale " + Time.timeScale);
-        var background = UnityEngine.Object.FindObjectOfType<BackgroundManager>();
+        var background = BackgroundManager.Instance;
         if (background) Console.WriteLine("  background: " + string.Join(" | ", background.backgrounds.Where(b => b.activeInHierarchy).Select(b => b.name)));
         foreach (var text in Visible<Text>()) Console.WriteLine("  " + text.name + ": " + text.text + " (" + Name(text.color) + ")");
         foreach (var image in Visible<Image>()) Console.WriteLine("  " + image.name + " fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
