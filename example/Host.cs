@@ -11,6 +11,13 @@ using UnityStandardAssets.CrossPlatformInput;
 
 public static class Host
 {
+    static bool loaded;
+
+    static Host()
+    {
+        SceneManager.sceneLoaded += (scene, mode) => loaded = true;
+    }
+
     public static void Main(string[] args)
     {
         int seed = args.Length > 1 && args[0] == "--seed" ? int.Parse(args[1]) : Environment.TickCount;
@@ -21,14 +28,22 @@ public static class Host
         }
     }
 
-    /// <summary>Loads scene 0 and runs its first frame.</summary>
+    /// <summary>Loads scene 0 and runs its first frame, and that of the menu it opens.</summary>
     public static void Start(int seed)
     {
         Engine.Reset();
         UnityEngine.Random.InitState(seed);
         Scenes.Register();
         Engine.LoadScene(0);
+        Frame();
+    }
+
+    /// <summary>Runs a frame, and the next one too when a scene loaded at its end: Unity starts a new scene before it draws.</summary>
+    static void Frame()
+    {
+        loaded = false;
         Engine.Frame();
+        if (loaded) Engine.Frame();
     }
 
     /// <summary>Runs one command; false on quit.</summary>
@@ -43,7 +58,7 @@ public static class Host
             case "quit":
                 return false;
             case "wait":
-                Engine.Run(Number(rest));
+                for (int i = 0; i < Math.Round(Number(rest) / Engine.frameTime); i++) Frame();
                 return true;
             case "show":
                 Show();
@@ -68,7 +83,7 @@ public static class Host
             default:
                 return Say("unknown command \"" + words[0] + "\"; commands: wait S, press LABEL, touch, drag X Y, release, hit TARGET [X Y], hit A B [SPEED], show, quit");
         }
-        Engine.Frame();
+        Frame();
         return true;
     }
 

@@ -98,8 +98,8 @@ public class MenuTests : Play
         Assert.True(GameObject.Find("Background white"));
         Assert.False(GameObject.Find("Background classic"));
         Host.Start(1);
-        Do("wait 0.1");
         Assert.Equal(Color.black, GameObject.Find("Title").GetComponent<Text>().color);
+        Assert.False(GameObject.Find("Background classic"));
     }
 
     [Fact]

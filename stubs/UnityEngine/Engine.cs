@@ -61,11 +61,6 @@ namespace UnityEngine
             EndOfFrame();
         }
 
-        public static void Run(float seconds)
-        {
-            for (int i = 0; i < Math.Round(seconds / frameTime); i++) Frame();
-        }
-
         public static void Frame()
         {
             frame++;
