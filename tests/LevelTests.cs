@@ -56,6 +56,9 @@ public class LevelTests : Play
         Assert.Equal(0f, arrow.velocity.magnitude);
         Assert.Equal("Body", arrow.transform.parent.name);
         Assert.NotNull(arrow.transform.parent.Find("Effect(Clone)"));
+        Do("wait 1.6", "drag -1 0", "release");
+        Assert.Equal(1, LevelManager.Instance.shots);
+        Assert.Equal("Body", arrow.transform.parent.name);
         Shoot();
         Do("hit enemy1/Head");
         Assert.True(enemy.dead);
@@ -112,8 +115,16 @@ public class LevelTests : Play
         spawner.SpawnEnemies();
         var enemies = All<EnemyController>();
         Assert.Equal(3, enemies.Length);
-        Assert.All(enemies, e => Assert.InRange(e.transform.root.GetComponent<StickMan>().maxHP, 3, 4));
         Assert.All(enemies, e => Assert.All(enemies.Where(o => o != e), o => Assert.True(Vector2.Distance(e.transform.position, o.transform.position) >= 4.5f)));
+        var kinds = enemies.Select(e => e.transform.root.GetComponent<StickMan>().maxHP).ToList();
+        for (int i = 0; i < 10; i++)
+        {
+            foreach (var e in All<EnemyController>()) Object.Destroy(e.transform.root.gameObject);
+            Do("wait 0.02");
+            spawner.SpawnEnemies();
+            kinds.AddRange(All<StickMan>().Where(f => f.CompareTag("Enemy")).Select(f => f.maxHP));
+        }
+        Assert.Equal(new[] { 3, 4, 5 }, kinds.Distinct().OrderBy(k => k));
     }
 
     [Fact]
@@ -196,7 +207,9 @@ public class LevelTests : Play
         Level("Single player", "Grenades");
         var enemy = Figure("Enemy");
         var player = Figure("Player");
-        Shoot();
+        Do("wait 1.6", "touch", "touch");
+        Assert.Equal(1, Find<PlayerController>().transform.Find("GrenadeSpawn").childCount);
+        Do("drag -1 0", "release");
         var grenade = Flying<Grenade>("Player");
         Do("hit ground -20 -9", "wait 0.9");
         Assert.True(grenade);

@@ -59,6 +59,7 @@ public class MenuTests : Play
         Log();
         Do("press Bow");
         Assert.Contains("no button \"Bow\" on screen", Log());
+        Time.timeScale = 0;
         Do("press Single player", "wait 0.5", "press Bow");
         Assert.Equal("BowMode", Scene);
         Assert.False(GameData.Instance.GrenadeMode);
@@ -83,6 +84,11 @@ public class MenuTests : Play
         Do("wait 0.1");
         Assert.Equal("Off", Text("Sound value"));
         Assert.Equal("On", Text("Music value"));
+        UnityEngine.Object.Destroy(Find<SoundManager>().gameObject);
+        UnityEngine.Object.Destroy(Find<MusicManager>().gameObject);
+        Do("press Settings", "wait 0.5", "press Music >", "wait 0.1");
+        Assert.True(Find<MusicManager>().GetComponent<AudioSource>().mute);
+        Assert.True(Find<SoundManager>());
     }
 
     [Fact]

@@ -44,7 +44,7 @@ namespace GUI
             xPos = startScreenPoint.x;
             yPos = Mathf.Lerp(r_tform.position.y, endScreenPoint.y, Time.deltaTime*speedUp);
 
-            if (xPos <= Screen.width || yPos <= Screen.height || xPos >= 0 || yPos >= 0)
+            if (xPos <= Screen.width && yPos <= Screen.height && xPos >= 0 && yPos >= 0)
             {
                 r_tform.position = new Vector3(xPos, yPos, 0);
             }

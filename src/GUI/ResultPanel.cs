@@ -44,7 +44,8 @@ namespace GUI
                     : LocalizationManager.instance.GetWord("Fail");
             }
 
-            ResultText.gameObject.SetActive(LevelManager.Instance.completed);
+            if (ResultText)
+                ResultText.gameObject.SetActive(LevelManager.Instance.completed);
 
             if (LevelManager.Instance.completed)
             {

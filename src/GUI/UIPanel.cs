@@ -70,8 +70,8 @@ namespace GUI
 
             while (true)
             {
-                effectTime = initEffectTime/(1/Time.timeScale);
-                counter += Time.deltaTime*1/effectTime;
+                effectTime = initEffectTime;
+                counter += Time.unscaledDeltaTime*1/effectTime;
 
                 PanelRect.anchoredPosition = Vector2.Lerp(startPos, targetPos, counter);
 

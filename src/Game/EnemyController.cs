@@ -163,7 +163,8 @@ namespace Game {
 
             trs = transform.root.GetComponentsInChildren<Transform>();
             foreach (Transform tr in trs) {
-                Physics2D.IgnoreCollision(tr.GetComponent<Collider2D>(), shotObj.GetComponent<Collider2D>(), true);
+                if (tr.GetComponent<Collider2D>() != null)
+                    Physics2D.IgnoreCollision(tr.GetComponent<Collider2D>(), shotObj.GetComponent<Collider2D>(), true);
             }
 
             shotBody = shotObj.GetComponent<Rigidbody2D>();

@@ -17,6 +17,7 @@ namespace Game {
         private Rigidbody2D coll_rbody;
         private GameObject explosion;
         private Vector2 hitPoint;
+        private bool exploded;
 
         void Start() {
             body = GetComponent<Rigidbody2D>();
@@ -54,6 +55,11 @@ namespace Game {
         }
 
         void Explode(Vector3 center, float radius) {
+            if (exploded) {
+                return;
+            }
+            exploded = true;
+
             GameObject explosion = (GameObject)Instantiate(explosionPrefab, transform.position + new Vector3(0, 0, -0.1f), bloodParticlesPrefab.transform.rotation);
             Destroy(explosion, 1f);
 
@@ -67,7 +73,7 @@ namespace Game {
 
                 if (Vector2.Distance(b.transform.position, transform.position) < 4F && b.transform.tag != rootTag && b.transform.GetComponent<StickPart>() != null) {
                     GameObject blood = (GameObject)Instantiate(bloodParticlesPrefab, b.transform.position + new Vector3(0, 0, -0.1f), bloodParticlesPrefab.transform.rotation);
-                    blood.transform.SetParent(coll_tform);
+                    blood.transform.SetParent(b.transform);
                     Destroy(blood, 2f);
 
                     if (!b.transform.root.GetComponent<StickMan>().dead) {

@@ -1,9 +1,10 @@
 /*
  * Keeps one music player alive across scenes, picking its clip from the scene's build index and
  * applying the saved music mute setting. Instance returns the MusicManager already in the scene,
- * or creates a bare GameObject carrying one. Start marks the object to survive scene loads and
- * destroys its GameObject when another copy exists. After each later scene load, OnLevelWasLoaded
- * picks clip 0 for build indexes 0 and 1 and clip 1 for all later scenes, then plays it.
+ * or creates a GameObject carrying one with an AudioSource and two empty clip slots. Start marks
+ * the object to survive scene loads and destroys its GameObject when another copy exists. After
+ * each later scene load, OnLevelWasLoaded picks clip 0 for build indexes 0 and 1 and clip 1 for
+ * all later scenes, then plays it.
  */
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -30,8 +31,10 @@ namespace Game
 
                 if (instance == null)
                 {
-                    var obj = new GameObject("MusicManager");
+                    var obj = new GameObject("MusicManager", typeof(AudioSource));
                     instance = obj.AddComponent(typeof(MusicManager)) as MusicManager;
+                    instance.source = obj.GetComponent<AudioSource>();
+                    instance.musicClip = new AudioClip[2];
                     Debug.Log("Could not locate an MusicManager object. MusicManager was generated automatically.");
                 }
 
@@ -65,6 +68,7 @@ namespace Game
             if (FindObjectsOfType(GetType()).Length > 1)
             {
                 Destroy(gameObject);
+                return;
             }
 
             source = GetComponent<AudioSource>();

@@ -154,16 +154,16 @@ namespace Game
                 {
                     // The test uses hAxis from the previous frame, so the stick must already be
                     // pulled left of -0.05; otherwise the fire request stays set for a later
-                    // frame.
+                    // frame. With no projectile loaded the request fires nothing.
                     if (joystick.fire && hAxis < -0.05f)
                     {
-                        Fire();
+                        if (shotObj) Fire();
                         joystick.fire = false;
                     }
 
-                    // A projectile is made only once the timer has finished and the spawn point is
-                    // empty, so two projectiles are never loaded at once.
-                    if (joystick.reload && reloaded && arrowSpawn.childCount == 0)
+                    // A projectile is made only once the timer has finished and the mode's spawn
+                    // point is empty, so two projectiles are never loaded at once.
+                    if (joystick.reload && reloaded && (mode == ShootMode.bow ? arrowSpawn : grenadeSpawn).childCount == 0)
                     {
                         Reload();
                         joystick.reload = false;
@@ -250,6 +250,7 @@ namespace Game
             shotObj.transform.parent = null;
             shotBody.bodyType = RigidbodyType2D.Dynamic;
             shotBody.AddForce(shotObj.transform.right * force * shotBody.gravityScale);
+            shotObj = null;
             l_hand_tform.localPosition = new Vector3(0, 0.3f, 0);
             LevelManager.Instance.shots++;
             // Resetting the timer and reloaded makes Update block input until the next reload
@@ -282,7 +283,8 @@ namespace Game
             trs = transform.root.GetComponentsInChildren<Transform>();
             foreach (Transform tr in trs)
             {
-                Physics2D.IgnoreCollision(tr.GetComponent<Collider2D>(), shotObj.GetComponent<Collider2D>());
+                if (tr.GetComponent<Collider2D>() != null)
+                    Physics2D.IgnoreCollision(tr.GetComponent<Collider2D>(), shotObj.GetComponent<Collider2D>());
             }
 
             shotBody = shotObj.GetComponent<Rigidbody2D>();

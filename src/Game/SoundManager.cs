@@ -1,7 +1,7 @@
 /*
  * Keeps one persistent AudioSource for UI click sounds that follows the saved sound setting.
- * Instance returns the SoundManager in the scene, or creates a bare one. Awake keeps the object
- * across scene loads and destroys its GameObject when another copy exists.
+ * Instance returns the SoundManager in the scene, or creates one with its AudioSource. Awake keeps
+ * the object across scene loads and destroys its GameObject when another copy exists.
  */
 using UnityEngine;
 
@@ -22,7 +22,7 @@ namespace Game
 
                 if (instance == null)
                 {
-                    var obj = new GameObject("SoundManager");
+                    var obj = new GameObject("SoundManager", typeof(AudioSource));
                     instance = obj.AddComponent(typeof(SoundManager)) as SoundManager;
                     Debug.Log("Could not locate an SoundManager object. SoundManager was generated automatically.");
                 }

@@ -88,8 +88,8 @@ namespace Game
                             i = curWave - 10;
                         }
                         // Example: at wave 13, i is 3 and Random.Range(0, 3) picks prefab 0, 1 or
-                        // 2; i is capped at the last index.
-                        if (i > enemiesPrefabs.Length - 1) i = enemiesPrefabs.Length - 1;
+                        // 2; i is capped at the number of prefabs, so the last one can be picked.
+                        if (i > enemiesPrefabs.Length) i = enemiesPrefabs.Length;
                         int r = Random.Range(0, i); //Определение типа врага
                         enemyObj = Instantiate(enemiesPrefabs[r], spawnPoint, Quaternion.identity);
                         if (GameData.Instance.GrenadeMode)

@@ -13,6 +13,7 @@ namespace UnityEngine
     {
         public static float timeScale = 1f;
         public static float deltaTime { get { return Engine.frameTime * timeScale; } }
+        public static float unscaledDeltaTime { get { return Engine.frameTime; } }
         public static float fixedDeltaTime { get { return Engine.frameTime; } }
     }
 
