@@ -70,8 +70,7 @@ namespace GUI
 
             while (true)
             {
-                effectTime = initEffectTime;
-                counter += Time.unscaledDeltaTime*1/effectTime;
+                counter += Time.unscaledDeltaTime*1/initEffectTime;
 
                 PanelRect.anchoredPosition = Vector2.Lerp(startPos, targetPos, counter);
 

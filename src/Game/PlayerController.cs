@@ -283,8 +283,9 @@ namespace Game
             trs = transform.root.GetComponentsInChildren<Transform>();
             foreach (Transform tr in trs)
             {
-                if (tr.GetComponent<Collider2D>() != null)
-                    Physics2D.IgnoreCollision(tr.GetComponent<Collider2D>(), shotObj.GetComponent<Collider2D>());
+                Collider2D coll = tr.GetComponent<Collider2D>();
+                if (coll != null)
+                    Physics2D.IgnoreCollision(coll, shotObj.GetComponent<Collider2D>());
             }
 
             shotBody = shotObj.GetComponent<Rigidbody2D>();
