@@ -87,7 +87,7 @@ namespace Game
                 int i = UnityEngine.Random.Range(0, bloodParticlesPrefabs.Length);
                 GameObject partickle = Instantiate(bloodParticlesPrefabs[i],
                     (Vector3)hitPoint + new Vector3(0, 0, -0.1f),
-                    Quaternion.FromToRotation(Vector3.up, coll.contacts[0].normal)) as GameObject;
+                    Quaternion.FromToRotation(Vector3.up, coll.contacts[0].normal));
                 //Спанавим случайный объект кровавого партикла.
                 partickle.transform.SetParent(coll_tform);
                 Destroy(partickle, 2);
@@ -110,7 +110,7 @@ namespace Game
 
         private void ShowHitText(Vector2 Pos, string Text)
         {
-            GameObject hitText = Instantiate(hitTextPrefab) as GameObject;
+            GameObject hitText = Instantiate(hitTextPrefab);
             hitText.GetComponent<Popup>().collisionPoint = Pos;
             hitText.GetComponent<Popup>().popupString = Text;
         }

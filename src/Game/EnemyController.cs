@@ -151,11 +151,11 @@ namespace Game {
 
         private void Reload() {
             if (mode == ShootMode.bow) {
-                shotObj = Instantiate(arrowPrefab, arrowSpawn.position, arrowSpawn.rotation) as GameObject;
+                shotObj = Instantiate(arrowPrefab, arrowSpawn.position, arrowSpawn.rotation);
                 shotObj.transform.SetParent(arrowSpawn.transform);
                 shotObj.GetComponent<Arrow>().rootTag = "Enemy";
             } else {
-                shotObj = Instantiate(grenadePrefab, grenadeSpawn.position, grenadeSpawn.rotation) as GameObject;
+                shotObj = Instantiate(grenadePrefab, grenadeSpawn.position, grenadeSpawn.rotation);
                 shotObj.transform.SetParent(grenadeSpawn.transform);
                 shotObj.GetComponent<Grenade>().rootTag = "Enemy";
             }

@@ -60,7 +60,7 @@ namespace Game {
             }
             exploded = true;
 
-            GameObject explosion = (GameObject)Instantiate(explosionPrefab, transform.position + new Vector3(0, 0, -0.1f), bloodParticlesPrefab.transform.rotation);
+            GameObject explosion = Instantiate(explosionPrefab, transform.position + new Vector3(0, 0, -0.1f), bloodParticlesPrefab.transform.rotation);
             Destroy(explosion, 1f);
 
             var colliders = FindObjectsOfType(typeof(Rigidbody2D)) as Rigidbody2D[];
@@ -72,7 +72,7 @@ namespace Game {
                 }
 
                 if (Vector2.Distance(b.transform.position, transform.position) < 4F && b.transform.tag != rootTag && b.transform.GetComponent<StickPart>() != null) {
-                    GameObject blood = (GameObject)Instantiate(bloodParticlesPrefab, b.transform.position + new Vector3(0, 0, -0.1f), bloodParticlesPrefab.transform.rotation);
+                    GameObject blood = Instantiate(bloodParticlesPrefab, b.transform.position + new Vector3(0, 0, -0.1f), bloodParticlesPrefab.transform.rotation);
                     blood.transform.SetParent(b.transform);
                     Destroy(blood, 2f);
 

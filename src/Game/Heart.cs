@@ -18,7 +18,7 @@ namespace Game {
             }
 
             if (coll.gameObject.layer == 10) {
-                var particles = Instantiate(hitParticlesPrefab, transform.position + new Vector3(0, 0, -0.1f), Quaternion.identity) as GameObject;
+                var particles = Instantiate(hitParticlesPrefab, transform.position + new Vector3(0, 0, -0.1f), Quaternion.identity);
                 Destroy(particles, 2f);
 
                 if (playerStickman != null) {

@@ -12,9 +12,6 @@ namespace Game
 {
     public class PlayerController : MonoBehaviour
     {
-        /// <summary>
-        /// Awake casts an int to this enum, so bow must stay 0 and grenade 1.
-        /// </summary>
         public enum ShootMode
         {
             bow,
@@ -105,7 +102,7 @@ namespace Game
             // L_Hand needs a child named "Hand"; moving its local position pulls the string or
             // holds the grenade.
             l_hand_tform = L_Hand.Find("Hand");
-            mode = (ShootMode)(GameData.Instance.GrenadeMode ? 1 : 0);
+            mode = GameData.Instance.GrenadeMode ? ShootMode.grenade : ShootMode.bow;
             source = GetComponent<AudioSource>();
             if (source != null) source.mute = !GameData.Instance.Sound;
         }

@@ -53,7 +53,7 @@ namespace Game
 
             if (HPBarPrefab != null)
             {
-                healthBar = Instantiate(HPBarPrefab, screenPoint, HPBarPrefab.transform.rotation) as GameObject;
+                healthBar = Instantiate(HPBarPrefab, screenPoint, HPBarPrefab.transform.rotation);
                 healthBar.transform.SetParent(canvas.transform);
                 // Making the bar the first child draws it behind the canvas's other UI.
                 healthBar.transform.SetAsFirstSibling();
@@ -63,7 +63,7 @@ namespace Game
 
             if (platformPrefab != null)
             {
-                platform = Instantiate(platformPrefab, barPoint, platformPrefab.transform.rotation) as GameObject;
+                platform = Instantiate(platformPrefab, barPoint, platformPrefab.transform.rotation);
             }
 
             // Kinematic parts with zero velocity hold the figure in its pose until onDeath sets
@@ -117,7 +117,7 @@ namespace Game
                 curHP++;
                 if (curHP > maxHP) curHP = maxHP;
 
-                GameObject cureEffect = Instantiate(cureEffectPrefab, transform.position, Quaternion.identity) as GameObject;
+                GameObject cureEffect = Instantiate(cureEffectPrefab, transform.position, Quaternion.identity);
                 Destroy(cureEffect, 2.0f);
                 healthBar.GetComponent<HPBar>().hpvalue = curHP;
 
