@@ -63,10 +63,10 @@ namespace Game {
             GameObject explosion = Instantiate(explosionPrefab, transform.position + new Vector3(0, 0, -0.1f), bloodParticlesPrefab.transform.rotation);
             Destroy(explosion, 1f);
 
-            var colliders = FindObjectsOfType(typeof(Rigidbody2D)) as Rigidbody2D[];
+            var bodies = FindObjectsOfType(typeof(Rigidbody2D)) as Rigidbody2D[];
 
 
-            foreach (Rigidbody2D b in colliders) {
+            foreach (Rigidbody2D b in bodies) {
                 if (b == body) {
                     continue;
                 }

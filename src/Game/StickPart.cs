@@ -35,9 +35,9 @@ namespace Game
             if (coll.transform.CompareTag("Border") && coll.relativeVelocity.magnitude > 2.5f)
             {
                 int r = Random.Range(0, bloodParticlesPrefabs.Length);
-                GameObject BC = Instantiate(bloodParticlesPrefabs[r], (Vector3)pt + new Vector3(0, 0, -1), Quaternion.FromToRotation(Vector3.up, coll.contacts[0].normal));
-                BC.transform.SetParent(transform);
-                Destroy(BC, 2.0f);
+                GameObject blood = Instantiate(bloodParticlesPrefabs[r], (Vector3)pt + new Vector3(0, 0, -1), Quaternion.FromToRotation(Vector3.up, coll.contacts[0].normal));
+                blood.transform.SetParent(transform);
+                Destroy(blood, 2.0f);
 
                 if (joint != null)
                 {
