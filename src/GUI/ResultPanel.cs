@@ -30,7 +30,7 @@ namespace GUI
                 float result;
 
                 if (LevelManager.Instance.shots > 0)
-                    result = (float) LevelManager.Instance.hits/(float) LevelManager.Instance.shots*100;
+                    result = (float) LevelManager.Instance.hits/LevelManager.Instance.shots*100;
                 else
                     result = 0;
 

@@ -70,7 +70,7 @@ namespace GUI
 
             while (true)
             {
-                counter += Time.unscaledDeltaTime*1/initEffectTime;
+                counter += Time.unscaledDeltaTime / initEffectTime;
 
                 PanelRect.anchoredPosition = Vector2.Lerp(startPos, targetPos, counter);
 

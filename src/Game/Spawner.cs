@@ -140,7 +140,7 @@ namespace Game
         public void SpawnPlayer()
         {
             // The player appears at the spawner's mirrored x: a spawner at x 8 puts it at -8.
-            GameObject _player = Instantiate(playerPrefab, new Vector3(-transform.position.x, transform.position.y, transform.position.z), Quaternion.identity);
+            Instantiate(playerPrefab, new Vector3(-transform.position.x, transform.position.y, transform.position.z), Quaternion.identity);
             LevelManager.Instance.scorePanel.RefreshPanel();
         }
 

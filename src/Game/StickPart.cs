@@ -30,8 +30,7 @@ namespace Game
         {
             if (!stickman.dead)
                 return;
-            Vector2 pt;
-            pt = coll.contacts[0].point;
+            Vector2 pt = coll.contacts[0].point;
             if (coll.transform.CompareTag("Border") && coll.relativeVelocity.magnitude > 2.5f)
             {
                 int r = Random.Range(0, bloodParticlesPrefabs.Length);
