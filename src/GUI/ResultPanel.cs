@@ -42,10 +42,8 @@ namespace GUI
                 ResultText.text = LevelManager.Instance.isWin
                     ? LocalizationManager.instance.GetWord("Win")
                     : LocalizationManager.instance.GetWord("Fail");
-            }
-
-            if (ResultText)
                 ResultText.gameObject.SetActive(LevelManager.Instance.completed);
+            }
 
             if (LevelManager.Instance.completed)
             {
